@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class EnemyTrigger : MonoBehaviour {
+	
+	public EnemyCreatorPlace creatorPlace;
+	public Constants.EnemyTriggerType type;
+	
+	#region MonoBehaviour implementation
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	void OnTriggerEnter(Collider other) {
+		if (other.gameObject.CompareTag("Player")) {
+			if (type == Constants.EnemyTriggerType.kTriggerSmallEnemies) {
+				creatorPlace.ProvokeSmallEnemies();
+			} else {
+				creatorPlace.ProvokeBigEnemy();
+			}
+			
+			GetComponent<SphereCollider>().enabled = false;
+		}
+	}
+	
+	#endregion
+	
+}
