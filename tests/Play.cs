@@ -17,6 +17,7 @@ public static class Play
 		Controller.shouldSwitchToUpgrades = false;
 		Controller.SetGameType(Constants.GameType.kGameTypeNormal);
 		Time.timeScale = 1;
+		UnityEngine.Random.InitState(7);
 		Engine.LoadScene("MenuScene");
 		Engine.Step();
 	}
@@ -33,6 +34,25 @@ public static class Play
 		foreach (string command in commands)
 			output += Program.Execute(command);
 		return output;
+	}
+
+	// Clicks a menu button that starts GameScene, then plays until the camera has flown in and enemies are placed.
+	public static void Start(string click = "WildPlayClicked", string button = null)
+	{
+		Do("click " + click + (button == null ? string.Empty : " " + button));
+		Until(() => Enemies.Length > 0);
+	}
+
+	public static void Until(System.Func<bool> done, float seconds = 30)
+	{
+		for (int i = 0; i < seconds / Engine.FixedStep && !done(); i++)
+			Engine.Step();
+		Assert.True(done());
+	}
+
+	public static Enemy[] Enemies
+	{
+		get { return System.Array.FindAll(Object.FindObjectsOfType<Enemy>(), e => !e.isColliderTriggerEnemy && e.State != Constants.EnemyState.kEnemyDead); }
 	}
 
 	public static string Screen { get { return Program.Screen(); } }
