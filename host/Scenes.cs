@@ -165,7 +165,7 @@ public static class Scenes
 		BuildGenerator(controller);
 
 		controller.eggs = Enumerable.Range(1, 4).Select(i => Obj("Egg" + i, null, -4 + 2 * i, 0, -20, false)).ToArray();
-		player.familyMembers = new[] { Mate(1, 15, 25), Mate(2, -20, 30), Mate(3, 30, -30), Mate(4, -30, -25) };
+		player.familyMembers = new[] { Mate(1, 0, 25), Mate(2, -20, 30), Mate(3, 30, -30), Mate(4, -30, -25) };
 		controller.firstMate = player.familyMembers[0].gameObject;
 		controller.secondMate = player.familyMembers[1].gameObject;
 
