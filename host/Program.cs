@@ -114,7 +114,7 @@ public static class Program
 			foreach (Enemy enemy in UnityEngine.Object.FindObjectsOfType<Enemy>())
 				s.AppendLine(string.Format("enemy {0} ({1}): {2}, health {3}, {4:F1} away", enemy.name, enemy.Type, enemy.State, enemy.energyBar.valueCurrent, Vector3.Distance(enemy.transform.position, player.transform.position)));
 		}
-		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name.StartsWith("Egg") || g.name.Contains("Rain") || g.name == "Fire"))
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => (g.name.Contains("Egg") || g.name.Contains("Baby") || g.name.Contains("Rain") || g.name == "Fire") && !g.GetComponent<UILabel>()))
 			s.AppendLine("shown: " + go.name);
 		if (Camera.main != null)
 			s.AppendLine(string.Format("camera at {0} facing {1}{2}", Camera.main.transform.position, Camera.main.transform.eulerAngles, Camera.main.GetComponent<SmoothFollow>() && Camera.main.GetComponent<SmoothFollow>().enabled ? ", following" : string.Empty));

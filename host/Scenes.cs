@@ -175,7 +175,7 @@ public static class Scenes
 		{
 			float angle = i * 60 * Mathf.Deg2Rad;
 			Vector3 at = new Vector3(150 * (float)System.Math.Sin(angle), 0, 150 * (float)System.Math.Cos(angle));
-			Enemy boss = Dino(bosses[i], (Constants.EnemyType)(i + 1), true, 300, 20, 12, 4, 200);
+			Enemy boss = Dino(bosses[i], (Constants.EnemyType)(i + 1), true, 300, 10, 300, 5, 500);
 			boss.isColliderTriggerEnemy = true;
 			boss.transform.position = at;
 			boss.gameObject.SetActive(true);
@@ -346,12 +346,12 @@ public static class Scenes
 		generator.maxSmallRaptor = 6;
 		generator.enemies = new[]
 		{
-			Dino("Pteranodon", Constants.EnemyType.kEnemyPteranodon, true, 500, 15, 120, 3, 100, true),
-			Dino("Parasaurolophus", Constants.EnemyType.kEnemyParasaurolophus, true, 400, 15, 140, 3, 120),
-			Dino("Triceratops", Constants.EnemyType.kEnemyTriceratops, true, 350, 25, 160, 4, 150),
-			Dino("Spinosarurus", Constants.EnemyType.kEnemySpinosarurus, true, 400, 30, 200, 4, 180),
-			Dino("Trex", Constants.EnemyType.kEnemyTrex, true, 450, 35, 220, 4, 200),
-			Dino("Raptor", Constants.EnemyType.kEnemyRaptor, true, 550, 15, 100, 2, 90),
+			Dino("Pteranodon", Constants.EnemyType.kEnemyPteranodon, true, 500, 6, 120, 3, 100, true),
+			Dino("Parasaurolophus", Constants.EnemyType.kEnemyParasaurolophus, true, 400, 6, 140, 3, 120),
+			Dino("Triceratops", Constants.EnemyType.kEnemyTriceratops, true, 350, 8, 160, 4, 150),
+			Dino("Spinosarurus", Constants.EnemyType.kEnemySpinosarurus, true, 400, 10, 200, 4, 180),
+			Dino("Trex", Constants.EnemyType.kEnemyTrex, true, 450, 10, 220, 4, 200),
+			Dino("Raptor", Constants.EnemyType.kEnemyRaptor, true, 550, 6, 100, 2, 90),
 			Dino("Rabbit", Constants.EnemyType.kEnemyRabbit, false, 350, 0, 30, 0.6f, 30),
 			Dino("Pig", Constants.EnemyType.kEnemyPig, false, 300, 0, 60, 1, 50),
 			Dino("BirdDino", Constants.EnemyType.kEnemyBirdDino, false, 350, 0, 40, 0.8f, 40, true),
@@ -381,7 +381,7 @@ public static class Scenes
 		enemy.model = Obj(name + "Model", go);
 		enemy.model.AddComponent<Renderer>();
 		enemy.model.AddComponent<EnemyRenderer>().parent = enemy;
-		Anim(enemy.model, "~idle:1.5", "idle2:1", "~run:0.8", "~attack:0.8", "death:1.5");
+		Anim(enemy.model, "~idle:1.5", "idle2:1", "~run:0.8", "~attack:1.2", "death:1.5");
 		enemy.idleAnimName = new[] { "idle", "idle2" };
 		enemy.runningAnimName = "run";
 		enemy.attackAnimName = "attack";

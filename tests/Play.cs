@@ -55,6 +55,36 @@ public static class Play
 		get { return System.Array.FindAll(Object.FindObjectsOfType<Enemy>(), e => !e.isColliderTriggerEnemy && e.State != Constants.EnemyState.kEnemyDead); }
 	}
 
+	// Puts an enemy on the ground in front of the player.
+	public static Enemy Put(Enemy enemy, float distance)
+	{
+		enemy.transform.position = Player.transform.position + Player.transform.forward * distance;
+		return enemy;
+	}
+
+	// Kills the enemies of that type on the field, as they are placed, until done.
+	public static void Hunt(Constants.EnemyType type, System.Func<bool> done)
+	{
+		Until(() =>
+		{
+			foreach (Enemy enemy in Enemies)
+				if (enemy.Type == type)
+					enemy.ApplyDamage(10000);
+			return done();
+		}, 120);
+	}
+
+	// What the ad service and the game print while the action runs.
+	public static string Printed(System.Action action)
+	{
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter printed = new System.IO.StringWriter();
+		System.Console.SetOut(printed);
+		try { action(); }
+		finally { System.Console.SetOut(console); }
+		return printed.ToString();
+	}
+
 	public static string Screen { get { return Program.Screen(); } }
 	public static GameController Game { get { return GameController.SharedController(); } }
 	public static KTPlayer Player { get { return Game.player; } }

@@ -62,6 +62,16 @@ public class Menu : MonoBehaviour
 		}
 	}
 	
+	//
+	// A battle against the given enemy type
+	//
+	public void LoadBattle(Constants.EnemyType type)
+	{
+		Controller.SetBattleType(type);
+		
+		LoadGame(Constants.GameType.kGameTypeBattles);
+	}
+	
 	void LoadGame(Constants.GameType type)
 	{
 		Controller.SetGameType(type);

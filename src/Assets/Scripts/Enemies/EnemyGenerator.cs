@@ -389,6 +389,9 @@ public class EnemyGenerator : MonoBehaviour {
 			GenerateAllEnemies();
 			PlaceEnemies(true);
 			InvokeRepeating("PlaceRegularEnemies", 10.0f, 10.0f);
+		} else {
+			GenerateEnemies((int)Controller.GetBattleType() - 1, Controller.battleEnemyCount);
+			PlaceEnemies(true, Controller.battleEnemyCount);
 		}
 	}
 	

@@ -92,32 +92,32 @@ public class MenuClickHandler : MonoBehaviour
 	
 		public void Battle1Clicked ()
 		{
-				
+				menu.LoadBattle (Constants.EnemyType.kEnemyPteranodon);
 		}
 	
 		public void Battle2Clicked ()
 		{
-				
+				menu.LoadBattle (Constants.EnemyType.kEnemyParasaurolophus);
 		}
 	
 		public void Battle3Clicked ()
 		{
-				
+				menu.LoadBattle (Constants.EnemyType.kEnemyTriceratops);
 		}
 	
 		public void Battle4Clicked ()
 		{
-				
+				menu.LoadBattle (Constants.EnemyType.kEnemySpinosarurus);
 		}
 	
 		public void Battle5Clicked ()
 		{
-				
+				menu.LoadBattle (Constants.EnemyType.kEnemyTrex);
 		}
 	
 		public void Battle6Clicked ()
 		{
-				
+				menu.LoadBattle (Constants.EnemyType.kEnemyRaptor);
 		}
 
 		public void UpgradesPopupClicked ()

@@ -745,16 +745,28 @@ public static class Controller
 				return cur_time;
 		}
 	
+		private static Constants.AdventuresData[] adventuresData = {
+				Adventure ("Piglet Hunt", "Hunt 3 small pigs", Constants.EnemyType.kEnemySmallPig, 3, 300),
+				Adventure ("Raptor Pups", "Hunt 3 small raptors", Constants.EnemyType.kEnemySmallRaptor, 3, 400),
+				Adventure ("Rabbit Run", "Catch 3 rabbits", Constants.EnemyType.kEnemyRabbit, 3, 400),
+				Adventure ("Bird Catcher", "Catch 3 bird dinos", Constants.EnemyType.kEnemyBirdDino, 3, 500),
+				Adventure ("Big Pigs", "Hunt 2 pigs", Constants.EnemyType.kEnemyPig, 2, 500),
+				Adventure ("Piglet Feast", "Hunt 6 small pigs", Constants.EnemyType.kEnemySmallPig, 6, 600),
+				Adventure ("Raptor Pack", "Hunt 6 small raptors", Constants.EnemyType.kEnemySmallRaptor, 6, 700),
+				Adventure ("Rabbit Season", "Catch 5 rabbits", Constants.EnemyType.kEnemyRabbit, 5, 700),
+				Adventure ("Flock Hunt", "Catch 6 bird dinos", Constants.EnemyType.kEnemyBirdDino, 6, 800),
+				Adventure ("Pig Pen", "Hunt 3 pigs", Constants.EnemyType.kEnemyPig, 3, 900),
+				Adventure ("Raptor Clan", "Hunt 10 small raptors", Constants.EnemyType.kEnemySmallRaptor, 10, 1000),
+				Adventure ("Sky Hunter", "Catch 10 bird dinos", Constants.EnemyType.kEnemyBirdDino, 10, 1200)
+		};
+
+		static Constants.AdventuresData Adventure (string heading, string description, Constants.EnemyType type, int kills, int bonusValue)
+		{
+				return new Constants.AdventuresData (heading, description, new int[] {kills}, bonusValue, new Constants.EnemyType[] {type}, Constants.ExtraType.kExtraNone, 0);
+		}
+
 		public static Constants.AdventuresData GetAdventuresData ()
 		{
-				string heading = string.Empty;
-				string description = string.Empty;
-				int[] kills = new int[1];
-				int bonusValue = 0;
-				Constants.EnemyType[] eType = new Constants.EnemyType[1];
-				Constants.ExtraType xType = Constants.ExtraType.kExtraNone;
-				int xCount = 0;
-		
-				return new Constants.AdventuresData (heading, description, kills, bonusValue, eType, xType, xCount);
+				return adventuresData [adventureNumber - 1];
 		}
 }
