@@ -43,6 +43,24 @@ public static class Play
 		Until(() => Enemies.Length > 0);
 	}
 
+	// Level 10 with mate 1 found; the player stands far from the mate until an attacker is sent to it.
+	public static void StartWithMateUnderAttack()
+	{
+		Controller.UpdateCurrency(9000);
+		Controller.UnlockFamilyMember(1);
+		Start();
+		Player.transform.position = new Vector3(0, 0, 100);
+		Until(() => Fed() && Game.saveTimeLabel.gameObject.activeSelf, 90);
+	}
+
+	// Keeps the player alive through a long wait.
+	public static bool Fed()
+	{
+		if (Game.staminaSlider.GetComponent<UISlider>().value < 0.5f)
+			Game.RefillEnergy();
+		return true;
+	}
+
 	public static void Until(System.Func<bool> done, float seconds = 30)
 	{
 		for (int i = 0; i < seconds / Engine.FixedStep && !done(); i++)
