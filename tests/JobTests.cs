@@ -260,11 +260,11 @@ public class JobTests
 		Controller.UnlockFamilyMember(1);
 		Play.Do("click RestartClicked");
 		Play.Until(() => Play.Enemies.Length > 0);
-		Enemy enemy = Play.Put(Play.Enemies[0], 6);
+		Play.Put(Play.Enemies[0], 6);
 		Play.Do("click CallClicked");
 		Assert.Contains("label HelpLabel: Help is on the Way", Play.Screen);
 		Assert.Contains("family 1: run", Play.Screen);
-		Play.Until(() => enemy.energyBar.valueCurrent < enemy.maxHealth);
+		Play.Until(() => Play.Screen.Contains("family 1: attack"));
 	}
 
 	[Fact]
@@ -367,6 +367,7 @@ public class JobTests
 	[Fact]
 	public void Job29_AdventureInGame()
 	{
+		Controller.CompleteTask(1);
 		Play.Start("LevelButtonClicked", "LevelButton_1");
 		Assert.Contains("label AdventureTitle: Adventure 1", Play.Screen);
 		Assert.Contains("label AdventureHeading: Piglet Hunt", Play.Screen);
@@ -377,7 +378,7 @@ public class JobTests
 		Assert.Equal(3, Controller.GetLevelStars(1));
 		Assert.True(Controller.IsAdventureUnlocked(2));
 		Assert.Contains("sprite Star3: Star\n", Play.Screen);
-		Assert.Equal(1000 + 40 * (Controller.GetKills(10) - 1) + 300, Controller.GetCurrency());
+		Assert.Equal(40 * Controller.GetKills(10) + 300, Controller.GetCurrency());
 		Play.Do("click AdventuresPlayClicked", "wait 0.1");
 		Assert.Contains("label AdventureHeading: Raptor Pups", Play.Screen);
 	}

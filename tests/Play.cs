@@ -88,7 +88,7 @@ public static class Play
 			foreach (Enemy enemy in Enemies)
 				if (enemy.Type == type)
 					enemy.ApplyDamage(10000);
-			return done();
+			return Fed() && done();
 		}, 120);
 	}
 
