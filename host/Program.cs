@@ -100,7 +100,7 @@ public static class Program
 			s.AppendLine("label " + label.name + ": " + label.text.Replace("\n", " "));
 		foreach (UISprite sprite in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(p => p.spriteName.Length > 0))
 			s.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
-		foreach (Animation animation in UnityEngine.Object.FindObjectsOfType<Animation>().Where(a => a.GetComponentInChildren<Enemy>() == null && a.transform.parent != null && a.transform.parent.name.EndsWith("Menu")))
+		foreach (Animation animation in UnityEngine.Object.FindObjectsOfType<Animation>().Where(a => a.transform.parent != null && a.transform.parent.name.EndsWith("Menu")))
 			s.AppendLine(animation.name + ": " + Playing(animation));
 		KTSlider slider = UnityEngine.Object.FindObjectsOfType<KTSlider>().FirstOrDefault();
 		if (slider != null)

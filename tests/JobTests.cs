@@ -176,16 +176,15 @@ public class JobTests
 		Assert.True(Controller.IsTaskCompleted(1));
 		Assert.True(Controller.GetCurrency() >= 1000);
 		Assert.Contains("label LevelLabel: 2\n", Play.Screen);
-		Assert.True(Play.Game.staminaSlider.GetComponent<UISlider>().value > 0.95f);
+		Assert.True(Play.Stamina > 0.95f);
 	}
 
 	[Fact]
 	public void Job16_Stamina()
 	{
 		Play.Start();
-		UISlider slider = Play.Game.staminaSlider.GetComponent<UISlider>();
-		Play.Do("wait 1");
-		Assert.True(slider.value < 1);
+				Play.Do("wait 1");
+		Assert.True(Play.Stamina < 1);
 		Play.Game.ApplyPlayerDamage(150);
 		Play.Do("wait 0.02");
 		Assert.Contains("label MsgLabel: Energy Low, Hunt Now!", Play.Screen);
@@ -204,10 +203,9 @@ public class JobTests
 		Play.Do("wait 0.1");
 		Assert.Equal(Constants.EnemyState.kEnemyRunning, enemy.State);
 		Play.Until(() => enemy.State == Constants.EnemyState.kEnemyAttacking);
-		UISlider slider = Play.Game.staminaSlider.GetComponent<UISlider>();
-		float before = slider.value;
+		float before = Play.Stamina;
 		Play.Do("wait 1.5");
-		Assert.True(before - slider.value > 0.02f);
+		Assert.True(before - Play.Stamina > 0.02f);
 		Play.Player.transform.position += new Vector3(100, 0, 0);
 		Play.Until(() => enemy.State == Constants.EnemyState.kEnemyIdle);
 	}
@@ -218,10 +216,10 @@ public class JobTests
 		Play.Start();
 		Play.Do("click PauseClicked");
 		Assert.Equal(0, Time.timeScale);
-		float stamina = Play.Game.staminaSlider.GetComponent<UISlider>().value;
+		float stamina = Play.Stamina;
 		Play.Do("wait 1");
 		Assert.Contains("panel: PausePanel", Play.Screen);
-		Assert.Equal(stamina, Play.Game.staminaSlider.GetComponent<UISlider>().value);
+		Assert.Equal(stamina, Play.Stamina);
 		Play.Do("click ResumeClicked");
 		Assert.Equal(1, Time.timeScale);
 		Assert.DoesNotContain("PausePanel", Play.Screen);
@@ -320,12 +318,11 @@ public class JobTests
 	{
 		Controller.UpdateCurrency(9000);
 		Play.Start();
-		UISlider slider = Play.Game.staminaSlider.GetComponent<UISlider>();
-		float before = slider.value;
+		float before = Play.Stamina;
 		Play.Player.transform.position = new Vector3(-40, 0, 40);
 		Play.Do("wait 0.5");
 		Assert.Contains("sounds: fire", Play.Screen);
-		Assert.True(before - slider.value > 0.3f);
+		Assert.True(before - Play.Stamina > 0.3f);
 	}
 
 	[Fact]

@@ -56,7 +56,7 @@ public static class Play
 	// Keeps the player alive through a long wait.
 	public static bool Fed()
 	{
-		if (Game.staminaSlider.GetComponent<UISlider>().value < 0.5f)
+		if (Stamina < 0.5f)
 			Game.RefillEnergy();
 		return true;
 	}
@@ -102,6 +102,8 @@ public static class Play
 		finally { System.Console.SetOut(console); }
 		return printed.ToString();
 	}
+
+	public static float Stamina { get { return Game.staminaSlider.GetComponent<UISlider>().value; } }
 
 	public static string Screen { get { return Program.Screen(); } }
 	public static GameController Game { get { return GameController.SharedController(); } }

@@ -146,8 +146,10 @@ namespace UnityEngine
 			hitInfo = new RaycastHit { distance = float.MaxValue };
 			foreach (Collider c in Live())
 			{
+				if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0)
+					continue;
 				Bounds b = c.bounds;
-				if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0 || Inside(b, origin))
+				if (Inside(b, origin))
 					continue;
 				float tmin = 0, tmax = float.MaxValue;
 				Vector3 normal = Vector3.zero;
@@ -187,11 +189,11 @@ namespace UnityEngine
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1)
 		{
-			return Live().Where(c =>
+			return Live().Where(c => !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0).Where(c =>
 			{
 				Bounds b = c.bounds;
 				Vector3 closest = new Vector3(Mathf.Clamp(position.x, b.min.x, b.max.x), Mathf.Clamp(position.y, b.min.y, b.max.y), Mathf.Clamp(position.z, b.min.z, b.max.z));
-				return !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0 && Vector3.Distance(closest, position) <= radius;
+				return Vector3.Distance(closest, position) <= radius;
 			}).ToArray();
 		}
 

@@ -34,7 +34,7 @@ public class Menu : MonoBehaviour
 	{
 		Controller.Init();
 		
-		UpdateCurrency();
+		UpdateCurrencyLabels();
 		
 		if(Controller.shouldSwitchToUpgrades)
 		{
@@ -151,7 +151,7 @@ public class Menu : MonoBehaviour
 	
 	public void UpgradeStength()
 	{
-		if(CanUpgrade(Controller.GetStrengthPoints(), Controller.GetStrengthUpgradePrice()))
+		if(PayForUpgrade(Controller.GetStrengthPoints(), Controller.GetStrengthUpgradePrice()))
 		{
 			Controller.UpdateStrength();
 			
@@ -161,7 +161,7 @@ public class Menu : MonoBehaviour
 	
 	public void UpgradeSpeed()
 	{
-		if(CanUpgrade(Controller.GetSpeedPoints(), Controller.GetSpeedUpgradePrice()))
+		if(PayForUpgrade(Controller.GetSpeedPoints(), Controller.GetSpeedUpgradePrice()))
 		{
 			Controller.UpdateSpeed();
 			
@@ -171,7 +171,7 @@ public class Menu : MonoBehaviour
 	
 	public void UpgradeStamina()
 	{
-		if(CanUpgrade(Controller.GetStaminaPoints(), Controller.GetStaminaUpgradePrice()))
+		if(PayForUpgrade(Controller.GetStaminaPoints(), Controller.GetStaminaUpgradePrice()))
 		{
 			Controller.UpdateStamina();
 			
@@ -182,7 +182,7 @@ public class Menu : MonoBehaviour
 	//
 	// Pays the price when the points are below 10, else shows the upgrades popup when the coins are too few
 	//
-	bool CanUpgrade(int points, int price)
+	bool PayForUpgrade(int points, int price)
 	{
 		if(points >= 10)
 			return false;
@@ -196,7 +196,7 @@ public class Menu : MonoBehaviour
 		
 		Controller.UpdateCurrency(-price);
 		
-		UpdateCurrency();
+		UpdateCurrencyLabels();
 		
 		return true;
 	}
@@ -225,7 +225,7 @@ public class Menu : MonoBehaviour
 			
 			Controller.UpdateRewardVideoValue();
 			
-			UpdateCurrency();
+			UpdateCurrencyLabels();
 		}
 	}
 	#endregion
@@ -256,7 +256,7 @@ public class Menu : MonoBehaviour
 	}
 	#endregion
 	
-	void UpdateCurrency()
+	void UpdateCurrencyLabels()
 	{
 		currencyLabel.text		= Controller.GetCurrency().ToString();
 		levelLabel.text			= Controller.GetLevel().ToString();
