@@ -274,6 +274,7 @@ public class JobTests
 		Play.Do("wait 0.1");
 		Assert.True(Controller.IsFamilyMemberUnlocked(1));
 		Assert.NotEqual(0, Controller.GetEggLayTime(1));
+		Assert.Contains("label MsgLabel: You found a family member!!", Play.Screen);
 		Assert.Contains("shown: Egg1", Play.Screen);
 		Assert.Contains("family 1: run", Play.Screen);
 		Play.Until(() => Vector3.Distance(mate.transform.position, mate.homeTransform.position) < 2);

@@ -352,6 +352,7 @@ public class FamilyMember : MonoBehaviour {
 			canHelp = true;
 
 			Controller.UnlockFamilyMember(familyNumber);
+			GameController.SharedController().ShowFamilyAlert();
 			if (familyNumber == 1) {
 				Controller.SetEggLayTime(1, 0);
 				GameController.SharedController().eggs[0].SetActive(true);
