@@ -14,6 +14,7 @@ public static class Program
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Scenes.Register();
 		Engine.LoadScene("MenuScene");
+		FirstFrame();
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -24,8 +25,25 @@ public static class Program
 		}
 	}
 
-	// Runs one command; returns what it prints.
+	// Runs one command, then the first frame of a scene it loaded; returns what it prints.
 	public static string Execute(string line)
+	{
+		string output = Command(line);
+		FirstFrame();
+		return output;
+	}
+
+	// Runs a newly built scene's first frame (Awake, OnEnable, Start), so that nothing meets it unstarted, as in Unity.
+	public static void FirstFrame()
+	{
+		while (Scenes.Built)
+		{
+			Scenes.Built = false;
+			Engine.Step();
+		}
+	}
+
+	static string Command(string line)
 	{
 		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		float x, y;
@@ -74,6 +92,8 @@ public static class Program
 		MethodInfo m = handler == null ? null : handler.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
 		if (m == null)
 			return "no button calls " + method + " here\n";
+		if (method == "AdventuresPlayClicked" && !UnityEngine.Object.FindObjectsOfType<AdventuresPanel>().Any(p => p.playButton.gameObject.activeInHierarchy))
+			return "no shown button calls " + method + "\n";
 		GameObject scratch = null;
 		if (button != null)
 		{
@@ -112,10 +132,12 @@ public static class Program
 			foreach (FamilyMember mate in player.familyMembers.Where(m => m.gameObject.activeInHierarchy))
 				s.AppendLine(string.Format("family {0}: {1} at {2}{3}", mate.familyNumber, Playing(mate.model.GetComponent<Animation>()), mate.transform.position, Controller.IsFamilyMemberUnlocked(mate.familyNumber) ? ", found" : string.Empty));
 			foreach (Enemy enemy in UnityEngine.Object.FindObjectsOfType<Enemy>())
-				s.AppendLine(string.Format("enemy {0} ({1}): {2}, health {3}, {4:F1} away", enemy.name, enemy.Type, enemy.State, enemy.energyBar.valueCurrent, Vector3.Distance(enemy.transform.position, player.transform.position)));
+				s.AppendLine(string.Format("enemy {0} ({1}): {2} at {5}, health {3}, {4:F1} away", enemy.name, enemy.Type, enemy.State, enemy.energyBar.valueCurrent, Vector3.Distance(enemy.transform.position, player.transform.position), enemy.transform.position));
 		}
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => (g.name.Contains("Egg") || g.name.Contains("Baby") || g.name.Contains("Rain") || g.name == "Fire") && !g.GetComponent<UILabel>()))
-			s.AppendLine("shown: " + go.name);
+			s.AppendLine("shown: " + go.name + " at " + go.transform.position);
+		foreach (DigitalRuby.ThunderAndLightning.ThunderAndLightningScript lightning in UnityEngine.Object.FindObjectsOfType<DigitalRuby.ThunderAndLightning.ThunderAndLightningScript>().Where(l => l.intenseLightningCount > 0))
+			s.AppendLine(string.Format("lightning: {0} strikes", lightning.intenseLightningCount));
 		if (Camera.main != null)
 			s.AppendLine(string.Format("camera at {0} facing {1}{2}", Camera.main.transform.position, Camera.main.transform.eulerAngles, Camera.main.GetComponent<SmoothFollow>() && Camera.main.GetComponent<SmoothFollow>().enabled ? ", following" : string.Empty));
 		string sounds = string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));

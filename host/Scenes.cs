@@ -7,10 +7,13 @@ public static class Scenes
 {
 	public const int EnemyLayer = 8;
 
+	// Set when a scene has been built; host/ runs its first frame before anything meets it.
+	public static bool Built;
+
 	public static void Register()
 	{
-		Engine.RegisterScene("MenuScene", BuildMenu);
-		Engine.RegisterScene("GameScene", BuildGame);
+		Engine.RegisterScene("MenuScene", () => { BuildMenu(); Built = true; });
+		Engine.RegisterScene("GameScene", () => { BuildGame(); Built = true; });
 	}
 
 	#region Helpers
@@ -89,7 +92,8 @@ public static class Scenes
 		family.family2TimeLabels = new[] { Label("Mate2Egg1Time", menu.familyMenu), Label("Mate2Egg2Time", menu.familyMenu) };
 
 		menu.killsMenu = Obj("KillsMenu", root, active: false);
-		string[] types = { "Trex", "Pig", "Spinosaurus", "Parasaurolophus", "Rabbit", "Raptor", "Triceratops", "BirdDino", "Pteranodon", "SmallPig", "SmallRaptor" };
+		// The types that Controller.GetTotalKills counts: GameController.GetEnemyTypeNumber 1 to 9, in that order.
+		string[] types = { "Trex", "Pig", "Spinosaurus", "Parasaurolophus", "Rabbit", "Raptor", "Triceratops", "BirdDino", "Pteranodon" };
 		menu.killsLabels = types.Select(t => Label(t + "Kills", menu.killsMenu)).ToArray();
 		menu.totalKillsLabel = Label("TotalKills", menu.killsMenu);
 

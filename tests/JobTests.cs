@@ -46,7 +46,7 @@ public class JobTests
 		Controller.UpdateKills(10, 1);
 		Play.Do("click KillsClicked");
 		Assert.Contains("label TrexKills: 2\n", Play.Screen);
-		Assert.Contains("label SmallPigKills: 1\n", Play.Screen);
+		Assert.DoesNotContain("SmallPigKills", Play.Screen);
 		Assert.Contains("label TotalKills: 2\n", Play.Screen);
 		Play.Do("click KillsBackClicked");
 		Assert.DoesNotContain("KillsMenu", Play.Screen);

@@ -19,7 +19,7 @@ public static class Play
 		Time.timeScale = 1;
 		UnityEngine.Random.InitState(7);
 		Engine.LoadScene("MenuScene");
-		Engine.Step();
+		Program.FirstFrame();
 	}
 
 	// Controller's statics as a new start of the game finds them; saved values stay.
