@@ -53,7 +53,7 @@ public static class Program
 			case "click":
 				return words.Length > 1 ? Click(words[1], words.Length > 2 ? words[2] : null) : "usage: click METHOD [BUTTON]\n";
 			case "stick":
-				if (words.Length < 3 || !float.TryParse(words[1], out x) || !float.TryParse(words[2], out y))
+				if (words.Length < 3 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 					return "usage: stick X Y\n";
 				EasyJoystick joystick = UnityEngine.Object.FindObjectsOfType<EasyJoystick>().FirstOrDefault();
 				if (joystick == null)
@@ -62,7 +62,7 @@ public static class Program
 				Engine.Step();
 				return string.Empty;
 			case "drag":
-				if (words.Length < 2 || !float.TryParse(words[1], out x))
+				if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
 					return "usage: drag DX\n";
 				Engine.Drag(x);
 				Engine.Step();
@@ -74,7 +74,7 @@ public static class Program
 				Engine.Step();
 				return string.Empty;
 			case "wait":
-				if (words.Length < 2 || !float.TryParse(words[1], out x) || x < 0)
+				if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || x < 0)
 					return "usage: wait SECONDS\n";
 				Engine.Run(x);
 				return string.Empty;

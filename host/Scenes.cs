@@ -44,7 +44,7 @@ public static class Scenes
 		{
 			string[] parts = clip.Split(':');
 			string name = parts[0].TrimStart('~');
-			animation.AddClip(new AnimationClip { name = name, length = float.Parse(parts[1]), wrapMode = parts[0].StartsWith("~") ? WrapMode.Loop : WrapMode.Once }, name);
+			animation.AddClip(new AnimationClip { name = name, length = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture), wrapMode = parts[0].StartsWith("~") ? WrapMode.Loop : WrapMode.Once }, name);
 		}
 		return animation;
 	}

@@ -25,6 +25,9 @@ public class JobTests
 	[Fact]
 	public void Job03_Family()
 	{
+		Play.Do("click FamilyClicked");
+		Assert.DoesNotContain("Mate1", Play.Screen);
+		Play.Do("click FamilyBackClicked");
 		Controller.UnlockFamilyMember(1);
 		Controller.SetEggLayTime(1, -6 * 60 - 5);
 		Play.Do("click FamilyClicked");
@@ -177,6 +180,18 @@ public class JobTests
 		Assert.True(Controller.GetCurrency() >= 1000);
 		Assert.Contains("label LevelLabel: 2\n", Play.Screen);
 		Assert.True(Play.Stamina > 0.95f);
+		// On a machine whose locale writes decimals with a comma, the scene and the commands read 0.6 as 0.6.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Play.Start("RestartClicked");
+			float start = Time.time;
+			Play.Do("click AttackClicked", "wait 0.6");
+			Assert.InRange(Time.time - start, 0.6f, 0.7f);
+			Assert.NotEqual(Constants.PlayerState.kPlayerAttacking, Play.Player.State);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
@@ -276,6 +291,11 @@ public class JobTests
 		Assert.NotEqual(0, Controller.GetEggLayTime(1));
 		Assert.Contains("label MsgLabel: You found a family member!!", Play.Screen);
 		Assert.Contains("shown: Egg1", Play.Screen);
+		Assert.Contains("family 1: run", Play.Screen);
+		Enemy dead = Play.Enemies[0];
+		dead.ApplyDamage(10000);
+		dead.transform.position = mate.transform.position + mate.transform.forward * 1.7f;
+		Assert.DoesNotContain("Exception", Play.Printed(() => Play.Do("wait 0.1")));
 		Assert.Contains("family 1: run", Play.Screen);
 		Play.Until(() => Vector3.Distance(mate.transform.position, mate.homeTransform.position) < 2);
 	}
@@ -384,7 +404,14 @@ public class JobTests
 	[Fact]
 	public void Job30_BattleInGame()
 	{
-		Play.Start("Battle3Clicked");
+		Controller.battleEnemyCount = 6;
+		try
+		{
+			Play.Start("Battle3Clicked");
+			Assert.Equal(6, Play.Enemies.Length);
+		}
+		finally { Controller.battleEnemyCount = 3; }
+		Play.Start("RestartClicked");
 		Enemy[] enemies = Play.Enemies;
 		Assert.Equal(3, enemies.Length);
 		Assert.All(enemies, e => Assert.Equal(Constants.EnemyType.kEnemyTriceratops, e.Type));

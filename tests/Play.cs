@@ -92,14 +92,15 @@ public static class Play
 		}, 120);
 	}
 
-	// What the ad service and the game print while the action runs.
+	// What the ad service and the game print, errors included, while the action runs.
 	public static string Printed(System.Action action)
 	{
-		System.IO.TextWriter console = System.Console.Out;
+		System.IO.TextWriter console = System.Console.Out, errors = System.Console.Error;
 		System.IO.StringWriter printed = new System.IO.StringWriter();
 		System.Console.SetOut(printed);
+		System.Console.SetError(printed);
 		try { action(); }
-		finally { System.Console.SetOut(console); }
+		finally { System.Console.SetOut(console); System.Console.SetError(errors); }
 		return printed.ToString();
 	}
 

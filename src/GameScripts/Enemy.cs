@@ -514,7 +514,7 @@ public class Enemy : MonoBehaviour {
 	/// Performs the enemy movement calcluation.
 	/// </summary>
 	private void DoPhysics() {
-		if (state == Constants.EnemyState.kEnemyRunning || state == Constants.EnemyState.kEnemyIdle) {
+		if (state == Constants.EnemyState.kEnemyRunning || state == Constants.EnemyState.kEnemyIdle || state == Constants.EnemyState.kEnemyDead) {
 			if (state == Constants.EnemyState.kEnemyRunning) {
 				if (canAttack) {
 					if (playerMate == null) {
@@ -546,7 +546,7 @@ public class Enemy : MonoBehaviour {
 			}
 
 			if (inAirTime > 0.5f) {
-				float y = myRigidbody.velocity.z * 1f;
+				float y = myRigidbody.velocity.y * 1f;
 				if (y > 0) {
 					y *= -1;
 				}
@@ -568,7 +568,7 @@ public class Enemy : MonoBehaviour {
 		if (Physics.Raycast(ray, out hit, GetComponent<Collider>().bounds.extents.y * 2)) {
 			if (hit.transform.tag.Equals("Terrain")) {
 				Quaternion q = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
-				q.eulerAngles = new Vector3(q.eulerAngles.x, q.eulerAngles.y, myTransform.rotation.z);
+				q.eulerAngles = new Vector3(q.eulerAngles.x, q.eulerAngles.y, myTransform.eulerAngles.z);
 				myTransform.rotation = Quaternion.Lerp(myTransform.rotation, q, Time.deltaTime * 4f);
 			} else {
 				myTransform.localEulerAngles = new Vector3(0, myTransform.localEulerAngles.y, 0f);

@@ -244,7 +244,9 @@ public class FamilyMember : MonoBehaviour {
 							ChangeDirection(hit);
 						} 
 						else {
-							state = prevState;
+							if (state == Constants.FamilyMemberState.kFamilyMemberChangingDirection) {
+								state = prevState;
+							}
 							
 							if (state == Constants.FamilyMemberState.kFamilyMemberIdle) {
 								SetStateAndAnim(state, 0);
@@ -255,13 +257,13 @@ public class FamilyMember : MonoBehaviour {
 								SetGroundedPos();
 							}
 							
-							if (targetTransform.gameObject.activeSelf) {
+							if (targetTransform && targetTransform.gameObject.activeSelf) {
 								bool targetIsZero = targetTransform.GetComponent<Enemy>().IsHealthZero;
 								if (targetIsZero) {
 									BecomeIdle(true);
 								}
 							} 
-							else {
+							else if (targetTransform) {
 								BecomeIdle(true);
 							}
 						}
@@ -314,6 +316,7 @@ public class FamilyMember : MonoBehaviour {
 	void GoBackHome() {
 		myRigidBody.constraints = RigidbodyConstraints.FreezeRotation;
 		myRigidBody.velocity = Vector3.zero;
+		targetTransform = null;
 		
 		SetStateAndAnim(Constants.FamilyMemberState.kFamilyMemberRunningBack, 1);
 		SetFlyingPos();
@@ -372,7 +375,7 @@ public class FamilyMember : MonoBehaviour {
 		if (Physics.Raycast(ray, out hit, GetComponent<Collider>().bounds.extents.y * 2)) {
 			if (hit.transform.tag.Equals("Terrain") || hit.transform.tag.Equals("Water")) {
 				Quaternion newRot = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
-				newRot.eulerAngles = new Vector3(newRot.eulerAngles.x, newRot.eulerAngles.y, myTransform.rotation.z); // protect rotation in z-axis.
+				newRot.eulerAngles = new Vector3(newRot.eulerAngles.x, newRot.eulerAngles.y, myTransform.eulerAngles.z); // protect rotation in z-axis.
 				myTransform.rotation = Quaternion.Lerp(myTransform.rotation, newRot, Time.deltaTime * 2);
 			} 
 			else {

@@ -104,6 +104,7 @@ public class FamilyPanel : MonoBehaviour {
 	
 	void DoFamily1Calculations() {
 		if (Controller.IsFamilyMemberUnlocked(1)) {
+			familyMember1.SetActive(true);
 			bool isKilled = Controller.IsFamilyMemberKilled(1);
 			if (isKilled) {
 				familyMember1.GetComponent<Animation>().Play(deathAnim);
@@ -146,6 +147,7 @@ public class FamilyPanel : MonoBehaviour {
 	
 	void DoFamily2Calculations() {
 		if (Controller.IsFamilyMemberUnlocked(2)) {
+			familyMember2.SetActive(true);
 			bool isKilled = Controller.IsFamilyMemberKilled(2);
 			if (isKilled) {
 				familyMember2.GetComponent<Animation>().Play(deathAnim);

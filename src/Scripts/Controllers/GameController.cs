@@ -1001,7 +1001,7 @@ public class GameController : MonoBehaviour
 	
 	void CallLabelAgain(bool val)
 	{
-		StartCoroutine(ShowLabel(val));
+		StartCoroutine("ShowLabel", val);
 	}
 	
 	IEnumerator ShowHelpLabel(bool show)
@@ -1024,7 +1024,7 @@ public class GameController : MonoBehaviour
 	
 	void CallHelpLabelAgain(bool val)
 	{
-		StartCoroutine(ShowHelpLabel(val));
+		StartCoroutine("ShowHelpLabel", val);
 	}
 	
 	void ShowAchNotification(string text, int val = 5)
@@ -1034,7 +1034,8 @@ public class GameController : MonoBehaviour
 		
 		msgLabel.gameObject.SetActive(true);
 		
-		StartCoroutine(ShowLabel(false));
+		StopCoroutine("ShowLabel");
+		StartCoroutine("ShowLabel", false);
 	}
 	
 	void ShowTaskNotification(string text, int val = 5)
@@ -1044,7 +1045,8 @@ public class GameController : MonoBehaviour
 		
 		helpLabel.gameObject.SetActive(true);
 		
-		StartCoroutine(ShowHelpLabel(false));
+		StopCoroutine("ShowHelpLabel");
+		StartCoroutine("ShowHelpLabel", false);
 	}
 	#endregion
 	#endregion

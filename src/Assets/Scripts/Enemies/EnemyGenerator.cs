@@ -67,6 +67,7 @@ public class EnemyGenerator : MonoBehaviour {
 	Enemy GetEnemyToAdd() {
 		Enemy toReturn = null;
 		Constants.EnemyType enemyType = GetEnemyTypeToAdd(Constants.EnemyType.kEnemyNone);
+		int triesLeft = enemyList.Count;
 		
 		bool keepTrying = true;
 		do {
@@ -84,7 +85,7 @@ public class EnemyGenerator : MonoBehaviour {
 			} else {
 				// If we can't get one free, then get another enemy type
 				enemyType = GetEnemyTypeToAdd(enemyType);
-				if (enemyType == Constants.EnemyType.kEnemyNone) {
+				if (enemyType == Constants.EnemyType.kEnemyNone || --triesLeft <= 0) {
 					toReturn = null;
 					keepTrying = false;
 				}
@@ -186,6 +187,10 @@ public class EnemyGenerator : MonoBehaviour {
 				dirs[4] = Vector3.left;
 				Vector2 addVector = GetXAndZRandomAddValues(areInitialOnes);
 				addedValues[4] = new Vector2(-addVector.x, -addVector.y);
+			}
+			for (index = 5; index < totalToPlace; index++) {
+				dirs[index] = dirs[index - 5];
+				addedValues[index] = GetXAndZRandomAddValues(areInitialOnes);
 			}
 			
 			for (index = 0; index < totalToPlace; index++) {
@@ -403,7 +408,7 @@ public class EnemyGenerator : MonoBehaviour {
 		} else {
 			if (enemyList.Contains(enemy)) {
 				enemyList.Remove(enemy);
-				Destroy(enemy);
+				Destroy(enemy.gameObject);
 			}
 		}
 	}

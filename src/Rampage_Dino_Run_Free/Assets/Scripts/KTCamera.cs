@@ -84,6 +84,8 @@ public class KTCamera : MonoBehaviour
 
         if(state == Constants.CameraState.kCameraRotating)
             ChangeCameraAngles();
+
+        CheckForRagdollMovement();
     }
 
     bool GetToRotate()

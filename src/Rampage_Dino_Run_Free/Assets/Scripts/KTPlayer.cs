@@ -221,7 +221,7 @@ public class KTPlayer : MonoBehaviour
 
             if(inAirTime > 0.5f)
             {
-                float temp = myRigidBody.velocity.z * 1;
+                float temp = myRigidBody.velocity.y * 1;
 
                 if (temp > 0)
                     temp *= -1;
@@ -346,7 +346,7 @@ public class KTPlayer : MonoBehaviour
             if (hit.transform.tag.Equals("Terrain"))
             {
                 Quaternion targetRotation = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
-                targetRotation.eulerAngles = new Vector3(targetRotation.eulerAngles.x, targetRotation.eulerAngles.y, myTransform.rotation.z);
+                targetRotation.eulerAngles = new Vector3(targetRotation.eulerAngles.x, targetRotation.eulerAngles.y, myTransform.eulerAngles.z);
                 myTransform.rotation = Quaternion.Lerp(myTransform.rotation, targetRotation, Time.deltaTime * 1);
             }
             else
