@@ -347,7 +347,7 @@ public class Enemy : MonoBehaviour {
 	/// </summary>
 	private void StopLooking() { 
 		if (playerMate == null) {
-			playerTransform.GetComponent<KTPlayer>().StopLookAt(this.gameObject.GetComponent<Enemy>());
+			playerTransform.GetComponent<KTPlayer>().StopLookAt(this);
 		}
 	}
 
@@ -357,7 +357,7 @@ public class Enemy : MonoBehaviour {
 	private void CheckForPlayerRotation() {
 		if (playerMate == null) {
 			KTPlayer player = playerTransform.GetComponent<KTPlayer>();
-			shouldStopLooking = player.MakeLookAt(this.gameObject.GetComponent<Enemy>());
+			shouldStopLooking = player.MakeLookAt(this);
 		}
 	}
 
@@ -410,8 +410,8 @@ public class Enemy : MonoBehaviour {
 			yPos = -(GetComponent<Collider>().bounds.extents.y / 2);
 		}
 
-		bool z = Physics.Linecast(new Vector3(GetComponent<Collider>().bounds.center.x, GetComponent<Collider>().bounds.center.y + yPos, GetComponent<Collider>().bounds.center.z), lineCastEnd.position, out hit);
-		if (z) {
+		bool isHit = Physics.Linecast(new Vector3(GetComponent<Collider>().bounds.center.x, GetComponent<Collider>().bounds.center.y + yPos, GetComponent<Collider>().bounds.center.z), lineCastEnd.position, out hit);
+		if (isHit) {
 			if (hit.transform.CompareTag("Player") || hit.transform.GetComponent<Enemy>() || hit.transform.CompareTag("Terrain")) {
 				if (hit.transform.gameObject != this.gameObject) {
 					if (state != Constants.EnemyState.kEnemyChangingDirection) {
@@ -812,11 +812,11 @@ public class Enemy : MonoBehaviour {
 		}
 		DecreaseColliderHeight();
 		isGrounded = true;
-		int value = 5;
+		int checkInterval = 5;
 		if (canAttack) {
-			value = 2;
+			checkInterval = 2;
 		}
-		InvokeRepeating("CheckForRemoval", (float)value, (float)value);
+		InvokeRepeating("CheckForRemoval", checkInterval, checkInterval);
 	}
 
 	/// <summary>
@@ -841,7 +841,7 @@ public class Enemy : MonoBehaviour {
 		if (state != Constants.EnemyState.kEnemyDead) {
 			health -= playerDamage;
 			energyBar.SetValueCurrent(health);
-			float healthPercentage = ((float)health / (float)maxHealth) * 100;
+			float healthPercentage = ((float)health / maxHealth) * 100;
 			int healthInt = (int)healthPercentage;
 			if (health <= 0) {
 				UpdateStats();
@@ -869,7 +869,7 @@ public class Enemy : MonoBehaviour {
 	public void Remove() {
 		if (state == Constants.EnemyState.kEnemyDead) {
 			if (!isColliderTriggerEnemy) {
-				GameController.SharedController().ReduceEnemies(this.gameObject.GetComponent<Enemy>());
+				GameController.SharedController().ReduceEnemies(this);
 			}
 			this.gameObject.SetActive(false);
 		}

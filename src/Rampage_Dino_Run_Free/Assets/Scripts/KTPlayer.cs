@@ -215,18 +215,18 @@ public class KTPlayer : MonoBehaviour
     {
         if (state == Constants.PlayerState.kPlayerWalking || state == Constants.PlayerState.kPlayerRunning)
         {
-            Vector3 playerPosition = transform.TransformDirection(Vector3.forward);
+            Vector3 playerForward = transform.TransformDirection(Vector3.forward);
 
-            Vector3 movement = playerPosition * movingVec.y;
+            Vector3 movement = playerForward * movingVec.y;
 
             if(inAirTime > 0.5f)
             {
-                float temp = myRigidBody.velocity.y * 1;
+                float yVelocity = myRigidBody.velocity.y * 1;
 
-                if (temp > 0)
-                    temp *= -1;
+                if (yVelocity > 0)
+                    yVelocity *= -1;
 
-                movement = new Vector3(movement.x, temp, movement.z);
+                movement = new Vector3(movement.x, yVelocity, movement.z);
             }
 
             myRigidBody.velocity = movement;
@@ -499,18 +499,16 @@ public class KTPlayer : MonoBehaviour
 
             bool didCollide = false;
 
-            Collider[] e = Physics.OverlapSphere(this.GetComponent<Collider>().bounds.center, 4, enemyLayer.value);
-            for (int g = 0; g < e.Length; g++)
+            Collider[] enemies = Physics.OverlapSphere(this.GetComponent<Collider>().bounds.center, 4, enemyLayer.value);
+            for (int i = 0; i < enemies.Length; i++)
             {
-                if (e[g].gameObject.GetComponent<Enemy>())
+                if (enemies[i].gameObject.GetComponent<Enemy>())
                 {
-                    Enemy enm = e[g].gameObject.GetComponent<Enemy>();
+                    Enemy enm = enemies[i].gameObject.GetComponent<Enemy>();
 
                     if (enm.State != Constants.EnemyState.kEnemyDead)
                     {
-                        int damage = damageValue;
-
-                        enm.ApplyDamage(damage);
+                        enm.ApplyDamage(damageValue);
 
                         didCollide = true;
                     }
@@ -607,22 +605,22 @@ public class KTPlayer : MonoBehaviour
 
         Enemy targetEnemy = null;
 
-        float calDist = -1;
-        Collider[] e = Physics.OverlapSphere(this.GetComponent<Collider>().bounds.center, sphereRadius, enemyLayer.value);
-        for (int i = 0; i < e.Length; i++)
+        float nearestDistance = -1;
+        Collider[] enemies = Physics.OverlapSphere(this.GetComponent<Collider>().bounds.center, sphereRadius, enemyLayer.value);
+        for (int i = 0; i < enemies.Length; i++)
         {
-            if (e[i].gameObject.GetComponent<Enemy>())
+            if (enemies[i].gameObject.GetComponent<Enemy>())
             {
-                Enemy enm = e[i].gameObject.GetComponent<Enemy>();
+                Enemy enm = enemies[i].gameObject.GetComponent<Enemy>();
 
-                float calDist1 = Vector3.Distance(myTransform.position, enm.transform.position);
+                float distance = Vector3.Distance(myTransform.position, enm.transform.position);
 
 
                 if (enm.State != Constants.EnemyState.kEnemyDead && enm.IsVisible)
                 {
-                    if (calDist == -1 || calDist1 < calDist)
+                    if (nearestDistance == -1 || distance < nearestDistance)
                     {
-                        calDist = calDist1;
+                        nearestDistance = distance;
                         targetEnemy = enm;
                     }
                 }
