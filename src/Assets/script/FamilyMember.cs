@@ -111,7 +111,6 @@ public class FamilyMember : MonoBehaviour {
 			Vector3 targetPos = targetTransform.position + targetTransform.TransformDirection(new Vector3(targetDirection.x, targetDirection.y, 1f)) * posChangeVal;
 			float minDis = 1.5f;
 			float dis = Vector3.Distance(targetPos, myTransform.position);
-			float d = Vector3.Distance(myTransform.position, myLastPos);
 
 			if (dis < minDis) {	
 				myRigidBody.velocity = Vector3.zero;
@@ -342,8 +341,7 @@ public class FamilyMember : MonoBehaviour {
 	{
 		if (state != Constants.FamilyMemberState.kFamilyMemberIdle && state != Constants.FamilyMemberState.kFamilyMemberDead)
 		{
-			int animNum = 0;
-			SetStateAndAnim(Constants.FamilyMemberState.kFamilyMemberIdle, animNum, isForced);
+			SetStateAndAnim(Constants.FamilyMemberState.kFamilyMemberIdle, 0, isForced);
 			SetGroundedPos();
 			myRigidBody.constraints = RigidbodyConstraints.FreezeAll;
 		}
@@ -472,8 +470,7 @@ public class FamilyMember : MonoBehaviour {
 			if (state == Constants.FamilyMemberState.kFamilyMemberIdle || state == Constants.FamilyMemberState.kFamilyMemberRunningBack) {
 				myRigidBody.constraints = RigidbodyConstraints.FreezeRotation;
 								
-				pChangeVal = Mathf.Abs(pChangeVal);
-				posChangeVal = pChangeVal;
+				posChangeVal = Mathf.Abs(pChangeVal);
 				
 				float dis = Vector3.Distance(myTransform.position, GameController.SharedController().player.transform.position);
 				if (dis > 20f) { // 20: onscreen player

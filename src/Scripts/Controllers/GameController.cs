@@ -146,9 +146,7 @@ public class GameController : MonoBehaviour
 		
 		state					= Constants.GameState.kGameStateNotStarted;
 		
-		Constants.ExtraType type		= Constants.ExtraType.kExtraNone;
-		
-		adventuresExtra					= type;
+		adventuresExtra					= Constants.ExtraType.kExtraNone;
 		adventuresEnemyParent			= Constants.EnemyType.kEnemyNone;
 		
 		if(Controller.GetGameType() == Constants.GameType.kGameTypeAdventures)
@@ -158,10 +156,9 @@ public class GameController : MonoBehaviour
 			string heading					= advData.Heading();
 			string description				= advData.Description();
 			adventuresCompleteBonus			= advData.BonusValue();
-			type							= advData.Extra();
 			extraCount						= advData.ExtraCount();
 			
-			adventuresExtra					= type;
+			adventuresExtra					= advData.Extra();
 			
 			adventuresCompleteValues		= new int[advData.KillCount().Length];
 			
@@ -406,13 +403,8 @@ public class GameController : MonoBehaviour
 	//
 	void UpdateGameOverUI()
 	{
-		int playCount		= Controller.GetGamePlayCount();
-		float yPos			= 0.0f;
-		
-		yPos				= gameOverNormalYPos;
-
-		gameOverSpriteTransform.transform.localPosition	= new Vector3(gameOverSpriteTransform.localPosition.x,
-		                                                                       yPos,gameOverSpriteTransform.localPosition.z);
+		gameOverSpriteTransform.localPosition	= new Vector3(gameOverSpriteTransform.localPosition.x,
+		                                                                       gameOverNormalYPos,gameOverSpriteTransform.localPosition.z);
 	}
 	
 	void LoadLevel(string levelName)
@@ -965,7 +957,7 @@ public class GameController : MonoBehaviour
 	}
 	#endregion
 	
-	#region NinjaWon
+	#region GameWon
 	//
 	// Show Game Won Alert
 	//
@@ -1095,7 +1087,7 @@ public class GameController : MonoBehaviour
 	}
 	#endregion
 	
-	#region Refilltamina
+	#region RefillStamina
 	public void RefillEnergy()
 	{
 		staminaSlider.Refill();

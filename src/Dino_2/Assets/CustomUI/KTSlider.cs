@@ -96,8 +96,7 @@ public class KTSlider : MonoBehaviour {
     public void SetValue(int curValue, int maxValue)
     {
         AssignSlider();
-        float val = (float)curValue/(float)maxValue;
-        slider.value = val;
+        slider.value = (float)curValue/maxValue;
 
     }
 

@@ -46,11 +46,9 @@ public static class KTPlayerPrefs
 
             if(vals.Length > 1)
             {
-                string tempVal = vals[1];
-
                 int retVal = 0;
 
-                int.TryParse(tempVal, out retVal);
+                int.TryParse(vals[1], out retVal);
 
                 return retVal;
             }
@@ -65,19 +63,11 @@ public static class KTPlayerPrefs
 
     static string GetKey(string key)
     {
-        string retStr = string.Empty;
-
-        retStr = string.Empty + key.GetHashCode() + key; 
-
-        return retStr;
+        return string.Empty + key.GetHashCode() + key;
     }
 
     static string GetValue(int val)
     {
-        string retVal = string.Empty;
-
-        retVal = string.Empty + val.GetHashCode() + '$' + val;
-
-        return retVal;
+        return string.Empty + val.GetHashCode() + '$' + val;
     }
 }

@@ -183,7 +183,6 @@ public class KTCamera : MonoBehaviour
         if(isIndependent)
         {
             Vector3 newPos = new Vector3(ragdoll.position.x + rPosDiff.x, ragdoll.position.y + rPosDiff.y, ragdoll.position.z + rPosDiff.z);
-            Vector3 newRot = new Vector3(ragdoll.eulerAngles.x + rAngleDiff.x, ragdoll.eulerAngles.y + rAngleDiff.y, ragdoll.eulerAngles.z + rAngleDiff.z);
 
             myTransform.position = newPos;
             myTransform.LookAt(ragdoll.position);

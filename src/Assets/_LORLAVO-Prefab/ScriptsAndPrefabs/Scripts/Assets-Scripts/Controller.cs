@@ -740,9 +740,7 @@ public static class Controller
 		public static int GetCurrentTime ()
 		{
 				System.DateTime epochStart = new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-				int cur_time = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
-		
-				return cur_time;
+				return (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
 		}
 	
 		private static Constants.AdventuresData[] adventuresData = {
